@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Leaderboard : MonoBehaviour {
+	public void Open()
+	{
+		SocialGameSystem.ShowLeaderboard();
+	}
+}

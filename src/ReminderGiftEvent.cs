@@ -1,0 +1,9 @@
+/// <summary>
+/// Marker event with no data.
+/// </summary>
+public class ReminderGiftEvent
+{
+    public ReminderGiftEvent()
+    {
+    }
+}
