@@ -74,8 +74,8 @@ public class MinigameSystem : MonoBehaviour
 
     public static bool SkinAvailable ()
     {
-		// True while at least one skin with Run availability is not yet owned.
-		int count = Game.Data.m_skins.FindAll (f => f.m_availability == SkinAvailablility.Run && Game.User.m_skins.Contains (f.m_id) == false).Count;
+		// True while at least one skin with Default availability is not yet owned.
+		int count = Game.Data.m_skins.FindAll (f => f.m_availability == Availability.Default && Game.User.m_skins.Contains (f.m_id) == false).Count;
 		return count > 0;
     }
 
