@@ -212,10 +212,11 @@ public static class Scenes
         Ui("Leaderboard", gameOver.m_bottom.transform, typeof(Leaderboard), typeof(AudioClick));
         gameOver.m_menu = Ui("GameOverMenu", screen.transform);
         Continue("GameOverContinue", gameOver.m_menu.transform);
-        gameOver.m_bestScore = Ui("NewBestScore", screen.transform);
+        gameOver.m_bestScore = Hidden(Ui("NewBestScore", screen.transform));
         Label("NewBestLabel", gameOver.m_bestScore.transform, "New best score!");
+        Ui("BestScoreShare", gameOver.m_bestScore.transform, typeof(ScreenshotController), typeof(AudioClick));
         Continue("BestScoreContinue", gameOver.m_bestScore.transform);
-        gameOver.m_noAds = Ui("NoAds", screen.transform);
+        gameOver.m_noAds = Hidden(Ui("NoAds", screen.transform));
         Label("NoAdsLabel", gameOver.m_noAds.transform, "No more ads, and 5000 coins");
         gameOver.m_noAdsPrice = Label("NoAdsPrice", gameOver.m_noAds.transform);
         Continue("NoAdsContinue", gameOver.m_noAds.transform);

@@ -90,10 +90,11 @@ public class PauseMenu : MonoBehaviour
     {
         
         // Each pass shows one digit, waits one real second and restarts itself. At zero it clears
-        // the text and ends resuming, about three seconds in total.
+        // the text, restores normal time and ends resuming, about three seconds in total.
         if (_count == 0)
         {
             m_resume.text = string.Empty;
+            Time.timeScale = 1;
             GameController.IsResuming = false;
 
 			NotificationSystem.Publish(new PauseEvent(PauseState.Game));

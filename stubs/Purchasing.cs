@@ -52,9 +52,10 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public decimal localizedPrice { get; internal set; }
-        public string localizedTitle { get; internal set; } = string.Empty;
-        public string localizedPriceString { get; internal set; } = string.Empty;
+        internal string _id;
+        public decimal localizedPrice { get { return UnityPurchasing.Price(_id); } }
+        public string localizedTitle { get { return _id; } }
+        public string localizedPriceString { get { return localizedPrice > 0 ? localizedPrice.ToString("0.00") + " $" : string.Empty; } }
     }
 
     public class Product
@@ -103,19 +104,13 @@ namespace UnityEngine.Purchasing
         /// <summary>A test's own call: the store's price for a product.</summary>
         public static void TestSetPrice(string id, decimal price) { _prices[id] = price; }
 
+        internal static decimal Price(string id) { return _prices.TryGetValue(id, out decimal price) ? price : 0m; }
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store { _listener = listener };
             foreach (string id in builder._products)
-            {
-                var metadata = new ProductMetadata { localizedTitle = id };
-                if (_prices.TryGetValue(id, out decimal price))
-                {
-                    metadata.localizedPrice = price;
-                    metadata.localizedPriceString = price.ToString("0.00") + " $";
-                }
-                store._products._all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = id }, metadata = metadata });
-            }
+                store._products._all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = id }, metadata = new ProductMetadata { _id = id } });
             Host.Later(() => listener.OnInitialized(store, store));
         }
 
