@@ -23,7 +23,7 @@ public class BackgroundSelection : MonoBehaviour
     public void Close()
     {
         BlurSystem.BlurStop();
-        Destroy(gameObject);
+        DestroyImmediate(gameObject);
         NotificationSystem.Publish(new PopupHideEvent());
     }
 }

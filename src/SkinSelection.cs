@@ -22,7 +22,7 @@ public class SkinSelection : MonoBehaviour
     public void Close()
     {
         BlurSystem.BlurStop();
-        Destroy(gameObject);
+        DestroyImmediate(gameObject);
         NotificationSystem.Publish(new PopupHideEvent());
     }
 }
