@@ -284,7 +284,7 @@ public static class Scenes
         gc.m_playerSkin.m_renderer = gc.m_player.GetComponent<SpriteRenderer>();
         gc.m_armLeft = Make("ArmLeft", gc.m_player.transform, typeof(SpriteRenderer));
         Make("PlayerShadow", null, typeof(SpriteRenderer), typeof(FollowTarget)).GetComponent<FollowTarget>().SetTarget(gc.m_player.transform);
-        gc.m_items = new List<GameObject> { Item("Item1", "Shell"), Item("Item2", "Bottle"), Item("Item3", "Can"), Item("Item4", "Tyre") };
+        gc.m_items = new List<GameObject> { Item("Item1", "Coconut"), Item("Item2", "Melon"), Item("Item3", "Pineapple"), Item("Item4", "Banana") };
         gc.m_bomb = Item("Bomb", "Bomb");
         gc.m_goldCoin = Host.Prefab("GoldCoin", typeof(SpriteRenderer), typeof(DestroyAfterDelay));
         gc.m_goldCoin.GetComponent<DestroyAfterDelay>().m_delay = 3f;
