@@ -109,8 +109,6 @@ namespace UnityEngine
             return c;
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
         public T GetComponent<T>()
         {
             foreach (Component c in _components)
@@ -220,7 +218,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return _parent; } set { SetParent(value); } }
-        public int childCount { get { return _children.Count; } }
         public Transform GetChild(int index) { return _children[index]; }
 
         public void SetParent(Transform p) { SetParent(p, true); }

@@ -98,7 +98,6 @@ namespace UnityEngine
         public static void InitState(int seed) { _rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max > min ? _rng.Next(min, max) : min; }
         public static float Range(float min, float max) { return min + (max - min) * (_rng.Next(Steps + 1) / (float)Steps); }
-        public static float value { get { return Range(0f, 1f); } }
 
         public static Vector2 insideUnitCircle
         {
