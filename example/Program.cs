@@ -37,7 +37,7 @@ public static class Program
         switch (words[0])
         {
             case "wait": Host.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-            case "click": Host.Dispatch(() => Click(words[1], words[2])); break;
+            case "click": Host.Dispatch(() => Click(words[1])); break;
             case "start": Host.Dispatch(GameController.StartGame); break;
             case "split": Host.Dispatch(() => NotificationSystem.Publish(new SplitEvent(true, int.Parse(words[1]), Contact()))); break;
             case "chain": Host.Dispatch(() => NotificationSystem.Publish(new SplitEvent(false, int.Parse(words[1]), Contact()))); break;
@@ -50,18 +50,18 @@ public static class Program
         }
     }
 
-    /// <summary>A button press: pointer down on the object, then its click message.</summary>
-    static void Click(string name, string method)
+    /// <summary>A button press: pointer down on the active button of that name, then its calls, as the scene wired them.</summary>
+    static void Click(string name)
     {
-        GameObject target = GameObject.Find(name);
-        if (target == null)
+        Button button = Array.Find(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.name == name && b.isActiveAndEnabled);
+        if (button == null)
         {
-            Console.WriteLine("no active object " + name);
+            Host.Report("no active button " + name);
             return;
         }
-        IPointerDownHandler pointer = target.GetComponent<IPointerDownHandler>();
+        IPointerDownHandler pointer = button.GetComponent<IPointerDownHandler>();
         if (pointer != null) pointer.OnPointerDown(new PointerEventData());
-        target.SendMessage(method);
+        button.onClick.Invoke();
     }
 
     static void Print()

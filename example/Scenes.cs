@@ -54,20 +54,34 @@ public static class Scenes
 
     static Sprite Art(string name) { return Resources.Load<Sprite>(name); }
 
-    static GameObject Button(string name, Transform parent, string text)
+    /// <summary>Makes the object a button, as a scene holds it: a press sounds and calls the method on its target.</summary>
+    static GameObject Press(GameObject go, Action call)
     {
-        GameObject button = Ui(name, parent, typeof(Image), typeof(ButtonDisplay), typeof(Animator), typeof(AudioClick));
+        if (go.GetComponent<AudioClick>() == null) go.AddComponent(typeof(AudioClick));
+        go.AddComponent(typeof(Button));
+        go.GetComponent<Button>().onClick.AddPersistentListener(call);
+        return go;
+    }
+
+    static GameObject Pressed(string name, Transform parent, string text, Action call)
+    {
+        return Press(Label(name, parent, text).gameObject, call);
+    }
+
+    static GameObject Button(string name, Transform parent, string text, Action call)
+    {
+        GameObject button = Ui(name, parent, typeof(Image), typeof(ButtonDisplay), typeof(Animator));
         button.GetComponent<ButtonDisplay>().m_background = button.GetComponent<Image>();
         Label(name + "Label", button.transform, text);
-        return button;
+        return Press(button, call);
     }
 
     static GameObject Continue(string name, Transform parent)
     {
-        GameObject button = Ui(name, parent, typeof(LoadScene), typeof(AudioClick));
+        GameObject button = Ui(name, parent, typeof(LoadScene));
         button.GetComponent<LoadScene>().m_sceneName = "SceneGame";
         Localized(name + "Label", button.transform, "popup.continue");
-        return button;
+        return Press(button, button.GetComponent<LoadScene>().Load);
     }
 
     static void Cameras(float size)
@@ -139,7 +153,9 @@ public static class Scenes
         SkinSettingDisplay display = popup.GetComponent<SkinSettingDisplay>();
         display.m_name = Label("NewSkinName", popup.transform);
         display.m_image = Ui("NewSkinImage", popup.transform, typeof(Image)).GetComponent<Image>();
-        Localized("SelectLabel", popup.transform, "popup.select");
+        SkinSelection selection = popup.GetComponent<SkinSelection>();
+        Localized("SelectLabel", Press(Ui("Select", popup.transform), selection.Select).transform, "popup.select");
+        Pressed("Close", popup.transform, "Close", selection.Close);
         return popup;
     }
 
@@ -148,7 +164,9 @@ public static class Scenes
         GameObject popup = Host.Prefab("BackgroundUnlockPopup", typeof(RectTransform), typeof(Canvas), typeof(BackgroundSettingDisplay), typeof(BackgroundSelection));
         popup.GetComponent<BackgroundSettingDisplay>().m_image = Ui("NewBackgroundImage", popup.transform, typeof(Image)).GetComponent<Image>();
         Label("NewBackgroundLabel", popup.transform, "New background!");
-        Localized("SelectLabel", popup.transform, "popup.select");
+        BackgroundSelection selection = popup.GetComponent<BackgroundSelection>();
+        Localized("SelectLabel", Press(Ui("Select", popup.transform), selection.Select).transform, "popup.select");
+        Pressed("Close", popup.transform, "Close", selection.Close);
         return popup;
     }
 
@@ -162,7 +180,8 @@ public static class Scenes
         gift.m_rewardFX = RewardFX(popup.transform);
         gift.m_buttonContinue = Continue("GiftContinue", popup.transform);
         gift.m_buttonRoot = Ui("GiftButtons", popup.transform);
-        gift.m_buttonDoubleReward = Ui("DoubleReward", gift.m_buttonRoot.transform, typeof(DoubleReward), typeof(AudioClick));
+        gift.m_buttonDoubleReward = Ui("DoubleReward", gift.m_buttonRoot.transform, typeof(DoubleReward));
+        Press(gift.m_buttonDoubleReward, gift.m_buttonDoubleReward.GetComponent<DoubleReward>().Watch);
         gift.m_buttonDoubleReward.GetComponent<DoubleReward>().m_type = DoubleRewardType.Stage;
         gift.m_buttonDoubleReward.GetComponent<DoubleReward>().m_label = Label("DoubleRewardLabel", gift.m_buttonDoubleReward.transform);
         gift.m_nextMinigame = Label("GiftNextMinigame", gift.m_buttonRoot.transform, "Almost enough for the hook game!").gameObject;
@@ -181,7 +200,8 @@ public static class Scenes
         mission.m_rewardFX = RewardFX(popup.transform);
         mission.m_buttonContinue = Continue("MissionContinue", popup.transform);
         mission.m_buttonRoot = Ui("MissionButtons", popup.transform);
-        mission.m_buttonDoubleReward = Ui("DoubleReward", mission.m_buttonRoot.transform, typeof(DoubleReward), typeof(AudioClick));
+        mission.m_buttonDoubleReward = Ui("DoubleReward", mission.m_buttonRoot.transform, typeof(DoubleReward));
+        Press(mission.m_buttonDoubleReward, mission.m_buttonDoubleReward.GetComponent<DoubleReward>().Watch);
         mission.m_buttonDoubleReward.GetComponent<DoubleReward>().m_type = DoubleRewardType.Mission;
         mission.m_buttonDoubleReward.GetComponent<DoubleReward>().m_label = Label("DoubleRewardLabel", mission.m_buttonDoubleReward.transform);
         mission.m_next = Label("MissionNextWait", mission.m_buttonRoot.transform, "Next mission soon").gameObject;
@@ -209,24 +229,27 @@ public static class Scenes
         GameOver gameOver = screen.GetComponent<GameOver>();
         Localized("GameOverTitle", screen.transform, "gameover.title");
         gameOver.m_bottom = Ui("GameOverBottom", screen.transform);
-        Ui("Leaderboard", gameOver.m_bottom.transform, typeof(Leaderboard), typeof(AudioClick));
+        Leaderboard leaderboard = Ui("Leaderboard", gameOver.m_bottom.transform, typeof(Leaderboard)).GetComponent<Leaderboard>();
+        Press(leaderboard.gameObject, leaderboard.Open);
         gameOver.m_menu = Ui("GameOverMenu", screen.transform);
         Continue("GameOverContinue", gameOver.m_menu.transform);
         gameOver.m_bestScore = Hidden(Ui("NewBestScore", screen.transform));
         Label("NewBestLabel", gameOver.m_bestScore.transform, "New best score!");
-        Ui("BestScoreShare", gameOver.m_bestScore.transform, typeof(ScreenshotController), typeof(AudioClick));
+        ScreenshotController share = Ui("BestScoreShare", gameOver.m_bestScore.transform, typeof(ScreenshotController)).GetComponent<ScreenshotController>();
+        Press(share.gameObject, share.Share);
         Continue("BestScoreContinue", gameOver.m_bestScore.transform);
         gameOver.m_noAds = Hidden(Ui("NoAds", screen.transform));
         Label("NoAdsLabel", gameOver.m_noAds.transform, "No more ads, and 5000 coins");
-        gameOver.m_noAdsPrice = Label("NoAdsPrice", gameOver.m_noAds.transform);
+        gameOver.m_noAdsPrice = Label("NoAdsPrice", Press(Ui("NoAdsPurchase", gameOver.m_noAds.transform), gameOver.PurchaseNoAds).transform);
         Continue("NoAdsContinue", gameOver.m_noAds.transform);
         return screen;
     }
 
-    static GameObject PauseOverlay()
+    static GameObject PauseOverlay(PauseMenu menu)
     {
         GameObject overlay = Host.Prefab("PauseOverlay", typeof(RectTransform), typeof(Canvas), typeof(PauseDisplay), typeof(MissionStackDisplay));
         Localized("PauseTitle", overlay.transform, "pause.title");
+        Pressed("ResumeButton", overlay.transform, "Resume", menu.Resume);
         PauseDisplay pause = overlay.GetComponent<PauseDisplay>();
         pause.m_missionCurrent = Label("PauseMissionCurrent", overlay.transform, "Current mission").gameObject;
         pause.m_missionNext = Label("PauseMissionNext", overlay.transform, "Next mission soon").gameObject;
@@ -288,7 +311,8 @@ public static class Scenes
         gc.m_bomb = Item("Bomb", "Bomb");
         gc.m_goldCoin = Host.Prefab("GoldCoin", typeof(SpriteRenderer), typeof(DestroyAfterDelay));
         gc.m_goldCoin.GetComponent<DestroyAfterDelay>().m_delay = 3f;
-        gc.m_feedbackDeath = Host.Prefab("FeedbackDeath", typeof(ParticleSystem), typeof(AudioSource), typeof(AudioEmitter), typeof(DestroyAfterDelay));
+        gc.m_feedbackDeath = Host.Prefab("FeedbackDeath", typeof(ParticleSystem), typeof(AudioSource), typeof(AudioEmitter), typeof(DestroyAfterDelay), typeof(Animation));
+        gc.m_feedbackDeath.GetComponent<Animation>().clip = new AnimationClip { name = "Death", events = new[] { new AnimationEvent { functionName = "Trigger", time = 0f } } };
         gc.m_feedbackDeath.GetComponent<AudioEmitter>().m_audioSource = gc.m_feedbackDeath.GetComponent<AudioSource>();
         gc.m_feedbackDeath.GetComponent<AudioEmitter>().m_key = "Split";
         gc.m_feedbackDeath.GetComponent<AudioEmitter>().m_random = 3;
@@ -300,6 +324,7 @@ public static class Scenes
         gc.m_wallRight = Make("WallRight", null).transform;
         gc.m_timeline = Make("Timeline", null, typeof(Animation)).GetComponent<Animation>();
         gc.m_timeline.clip = new AnimationClip { name = "Level" };
+        gc.m_timeline.playAutomatically = false;
         gc.m_tuto = Ui("Tutorial", ui, typeof(Image)).GetComponent<Image>();
         gc.m_gameOver = GameOverScreen();
 
@@ -321,14 +346,17 @@ public static class Scenes
         menu.m_bottomBar = Ui("BottomBar", ui);
         foreach (MuteType type in new[] { MuteType.Music, MuteType.SFX })
         {
-            Mute mute = Ui("Mute" + type, menu.m_bottomBar.transform, typeof(Image), typeof(Mute), typeof(AudioClick)).GetComponent<Mute>();
+            Mute mute = Ui("Mute" + type, menu.m_bottomBar.transform, typeof(Image), typeof(Mute)).GetComponent<Mute>();
+            Press(mute.gameObject, mute.SwitchMute);
             mute.m_type = type;
             mute.m_image = mute.GetComponent<Image>();
             mute.m_on = Art("Sound" + type + "On");
             mute.m_off = Art("Sound" + type + "Off");
         }
-        Ui("Leaderboard", menu.m_bottomBar.transform, typeof(Leaderboard), typeof(AudioClick));
-        OpenUrl more = Ui("MoreGames", menu.m_bottomBar.transform, typeof(OpenUrl), typeof(AudioClick)).GetComponent<OpenUrl>();
+        Leaderboard leaderboard = Ui("Leaderboard", menu.m_bottomBar.transform, typeof(Leaderboard)).GetComponent<Leaderboard>();
+        Press(leaderboard.gameObject, leaderboard.Open);
+        OpenUrl more = Ui("MoreGames", menu.m_bottomBar.transform, typeof(OpenUrl)).GetComponent<OpenUrl>();
+        Press(more.gameObject, more.Open);
         more.m_url = game.m_data.m_link;
         more.m_disableEmptyUrl = true;
         ImageOS store = Ui("StoreBadge", menu.m_bottomBar.transform, typeof(Image), typeof(ImageOS)).GetComponent<ImageOS>();
@@ -339,9 +367,9 @@ public static class Scenes
         menu.m_prefabBackgroundUnlocked = BackgroundPopup();
 
         PauseMenu pause = Ui("PauseMenu", ui, typeof(PauseMenu)).GetComponent<PauseMenu>();
-        pause.m_pauseButton = Ui("PauseButton", pause.transform, typeof(Image), typeof(AudioClick));
+        pause.m_pauseButton = Press(Ui("PauseButton", pause.transform, typeof(Image)), pause.Pause);
         pause.m_resume = Label("ResumeCountdown", pause.transform);
-        pause.m_pauseMenu = PauseOverlay();
+        pause.m_pauseMenu = PauseOverlay(pause);
 
         MissionProgressionDisplay progression = Ui("MissionProgression", ui, typeof(MissionProgressionDisplay)).GetComponent<MissionProgressionDisplay>();
         progression.m_root = Ui("MissionProgressRoot", progression.transform, typeof(Animator));
@@ -361,50 +389,51 @@ public static class Scenes
         bar.m_missionDisplay = MissionEntry(bar.m_rootMission);
 
         InfoStack info = Ui("InfoStack", menu.m_menu.transform, typeof(InfoStack)).GetComponent<InfoStack>();
-        MinigameController minigame = Ui("MinigameController", info.transform, typeof(MinigameController), typeof(AudioClick)).GetComponent<MinigameController>();
+        MinigameController minigame = Ui("MinigameController", info.transform, typeof(MinigameController)).GetComponent<MinigameController>();
         minigame.m_text = Label("MinigameNext", minigame.transform);
         minigame.m_textMinigame = Label("MinigameAvailable", minigame.transform);
         minigame.m_priceMinigame = Label("MinigamePrice", minigame.transform);
-        minigame.m_button = Button("MinigameButton", minigame.transform, "Play");
+        minigame.m_button = Button("MinigameButton", minigame.transform, "Play", minigame.OpenMinigame);
         minigame.m_buttonDisplay = minigame.m_button.GetComponent<ButtonDisplay>();
         info.m_minigameController = minigame;
 
-        GiftController gift = Ui("GiftController", info.transform, typeof(GiftController), typeof(AudioClick)).GetComponent<GiftController>();
+        GiftController gift = Ui("GiftController", info.transform, typeof(GiftController)).GetComponent<GiftController>();
         gift.m_text = Label("GiftNext", gift.transform);
-        gift.m_claim = Label("GiftClaim", gift.transform, "Claim your gift").gameObject;
-        gift.m_next = Label("GiftWait", gift.transform, "Get a reminder").gameObject;
+        gift.m_claim = Pressed("GiftClaim", gift.transform, "Claim your gift", gift.Claim);
+        gift.m_next = Pressed("GiftRemindMe", gift.transform, "Get a reminder", gift.RegisterPush);
         gift.m_reminder = Ui("GiftReminder", gift.transform);
         gift.m_popup = GiftPopup();
         info.m_giftController = gift;
 
-        MissionController mission = Ui("MissionController", info.transform, typeof(MissionController), typeof(AudioClick)).GetComponent<MissionController>();
+        MissionController mission = Ui("MissionController", info.transform, typeof(MissionController)).GetComponent<MissionController>();
         mission.m_rootCurrent = Ui("MissionCurrent", mission.transform, typeof(MissionDataDisplay));
         mission.m_missionDisplay = MissionEntry(mission.m_rootCurrent);
-        mission.m_buttonClaim = Label("MissionClaim", mission.m_rootCurrent.transform, "Claim").gameObject;
-        mission.m_buttonReplace = Label("MissionReplace", mission.m_rootCurrent.transform, "Replace (ad)").gameObject;
+        mission.m_buttonClaim = Pressed("MissionClaim", mission.m_rootCurrent.transform, "Claim", mission.Claim);
+        mission.m_buttonReplace = Pressed("MissionReplace", mission.m_rootCurrent.transform, "Replace (ad)", mission.Replace);
         mission.m_rootNew = Ui("MissionNew", mission.transform);
-        NextMissionTimer timer = Ui("NextMissionTimer", mission.m_rootNew.transform, typeof(Text), typeof(NextMissionTimer), typeof(AudioClick)).GetComponent<NextMissionTimer>();
+        NextMissionTimer timer = Ui("NextMissionTimer", mission.m_rootNew.transform, typeof(Text), typeof(NextMissionTimer)).GetComponent<NextMissionTimer>();
         timer.m_text = timer.GetComponent<Text>();
-        mission.m_buttonNew = Label("MissionWatchAd", mission.m_rootNew.transform, "Skip the wait (ad)").gameObject;
+        mission.m_buttonNew = Pressed("MissionWatchAd", mission.m_rootNew.transform, "Skip the wait (ad)", timer.WatchAd);
         mission.m_popup = MissionPopup();
         info.m_missionController = mission;
 
-        AdRewardController adReward = Ui("AdRewardController", info.transform, typeof(AdRewardController), typeof(AudioClick)).GetComponent<AdRewardController>();
+        AdRewardController adReward = Ui("AdRewardController", info.transform, typeof(AdRewardController)).GetComponent<AdRewardController>();
         adReward.m_label = Label("AdRewardLabel", adReward.transform);
+        Pressed("AdRewardWatch", adReward.transform, "Watch", adReward.Watch);
         adReward.m_popup = AdRewardPopup();
         info.m_adRewardController = adReward;
 
-        Promote promote = Ui("Promote", info.transform, typeof(Promote), typeof(AudioClick)).GetComponent<Promote>();
+        Promote promote = Ui("Promote", info.transform, typeof(Promote)).GetComponent<Promote>();
         promote.m_display = Ui("PromoteSkin", promote.transform, typeof(SkinSettingDisplay)).GetComponent<SkinSettingDisplay>();
         promote.m_display.m_name = Label("PromoteSkinName", promote.m_display.transform);
         promote.m_display.m_image = Ui("PromoteSkinImage", promote.m_display.transform, typeof(Image)).GetComponent<Image>();
-        promote.m_lockedFacebook = Label("PromoteFacebook", promote.transform, "Follow us to unlock").gameObject;
-        promote.m_lockedGame = Label("PromoteGame", promote.transform, "Unlock for free").gameObject;
+        promote.m_lockedFacebook = Pressed("PromoteFacebook", promote.transform, "Follow us to unlock", promote.Unlock);
+        promote.m_lockedGame = Pressed("PromoteGame", promote.transform, "Unlock for free", promote.Unlock);
         promote.m_lockedPay = Ui("PromotePay", promote.transform);
-        promote.m_lockedPrice = Label("PromotePrice", promote.m_lockedPay.transform);
+        promote.m_lockedPrice = Label("PromotePrice", Press(Ui("PromoteBuy", promote.m_lockedPay.transform), promote.Pay).transform);
         promote.m_lockedPayCurrency = Ui("PromoteCoins", promote.transform);
         promote.m_lockedCurrencyPrice = Label("PromoteCoinPrice", promote.m_lockedPayCurrency.transform);
-        promote.m_buttonPayCurrency = Button("PromotePayCurrency", promote.m_lockedPayCurrency.transform, "Buy with coins").GetComponent<ButtonDisplay>();
+        promote.m_buttonPayCurrency = Button("PromotePayCurrency", promote.m_lockedPayCurrency.transform, "Buy with coins", promote.PayCurrency).GetComponent<ButtonDisplay>();
         promote.m_infoDownloadGame = Label("PromoteDownload", promote.transform, "Download our other game").gameObject;
         promote.m_infoRateGame = Label("PromoteRate", promote.transform, "Rate the game").gameObject;
         promote.m_infoFacebook = Label("PromoteFacebookInfo", promote.transform, "Like our page").gameObject;
@@ -413,15 +442,15 @@ public static class Scenes
         promote.m_iconGame = Ui("PromoteIcon", promote.transform, typeof(Image)).GetComponent<Image>();
         info.m_promote = promote;
 
-        info.m_shareScreenshot = Ui("ScreenshotController", info.transform, typeof(ScreenshotController), typeof(AudioClick)).GetComponent<ScreenshotController>();
+        info.m_shareScreenshot = Ui("ScreenshotController", info.transform, typeof(ScreenshotController)).GetComponent<ScreenshotController>();
         Label("ShareLabel", info.m_shareScreenshot.transform, "Share your score");
-        info.m_shareButton = Ui("ShareButton", info.m_shareScreenshot.transform, typeof(ButtonBlink), typeof(Animator)).GetComponent<ButtonBlink>();
+        info.m_shareButton = Press(Ui("ShareButton", info.m_shareScreenshot.transform, typeof(ButtonBlink), typeof(Animator)), info.m_shareScreenshot.Share).GetComponent<ButtonBlink>();
     }
 
     static void BuildMinigame()
     {
         Make("CryptoSystem", null, typeof(CryptoSystem)).GetComponent<CryptoSystem>().m_keyLocal = CryptoKey;
-        Make("Systems", null, typeof(AdSystem), typeof(BlurSystem));
+        Make("Systems", null, typeof(AdSystem), typeof(BlurSystem), typeof(LocalNotificationSystem));
         Cameras(20f);
         Transform ui = Canvas();
 
@@ -441,7 +470,7 @@ public static class Scenes
         ms.m_hookNet2 = Hidden(Make("HookNetDouble", hook.transform, typeof(SpriteRenderer)));
 
         ms.m_menu = Ui("MinigameMenu", ui);
-        GameObject dive = Button("HookButton", ms.m_menu.transform, "Dive");
+        GameObject dive = Button("HookButton", ms.m_menu.transform, "Dive", ms.TriggerDive);
         ms.m_hookButtonDisplay = dive.GetComponent<ButtonDisplay>();
         ms.m_animatorButton = dive.GetComponent<Animator>();
         ms.m_hookIcon = Ui("HookIcon", dive.transform, typeof(Image)).GetComponent<Image>();
@@ -451,10 +480,11 @@ public static class Scenes
         Label("RetryLabel", ms.m_retry.transform, "Already yours! Try again?");
         ms.m_retryCounter = Label("RetryCounter", ms.m_retry.transform);
         ms.m_retryButtons = Ui("RetryButtons", ms.m_retry.transform);
-        ms.m_retryButtonDisplay = Button("RetryPayButton", ms.m_retryButtons.transform, "Retry for coins").GetComponent<ButtonDisplay>();
+        ms.m_retryButtonDisplay = Button("RetryPayButton", ms.m_retryButtons.transform, "Retry for coins", ms.RetryPay).GetComponent<ButtonDisplay>();
         ms.m_retryPrice = Label("RetryPrice", ms.m_retryButtons.transform);
-        ms.m_retryAdButtonDisplay = Button("RetryAdButton", ms.m_retryButtons.transform, "Retry with an ad").GetComponent<ButtonDisplay>();
-        ms.m_retryFree = Label("RetryFree", ms.m_retry.transform, "Retry for free").gameObject;
+        ms.m_retryAdButtonDisplay = Button("RetryAdButton", ms.m_retryButtons.transform, "Retry with an ad", ms.RetryAd).GetComponent<ButtonDisplay>();
+        ms.m_retryFree = Pressed("RetryFree", ms.m_retry.transform, "Retry for free", ms.RetryFree);
+        Pressed("RetryClose", ms.m_retry.transform, "No thanks", ms.CloseRetry);
 
         ms.m_popupNewSkin = SkinPopup("NewSkinPopup");
         Continue("NewSkinContinue", ms.m_popupNewSkin.transform);

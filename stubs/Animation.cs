@@ -1,5 +1,6 @@
 // Stand-in for Unity's animation: Animator and Animation keep the parameters, states and clips the
-// game sets, and AnimationCurve evaluates its keys linearly; nothing moves on screen.
+// game sets, and AnimationCurve evaluates its keys linearly; nothing moves on screen. An Animation
+// playing a clip sends the clip's events by name once their time has passed.
 using System;
 using System.Collections.Generic;
 
@@ -20,7 +21,16 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime) { }
     }
 
-    public class AnimationClip : Object { }
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
+    }
+
+    public class AnimationClip : Object
+    {
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
 
     public class AnimationState
     {
@@ -31,12 +41,28 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public AnimationClip clip;
+        public bool playAutomatically = true;
         [NonSerialized] Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
         bool _playing;
+        float _time, _sent;
 
         public bool isPlaying { get { return _playing; } }
-        public void Play() { _playing = true; }
+        public void Play() { _playing = true; _time = 0f; _sent = -1f; }
         public void Stop() { _playing = false; }
+
+        void Awake()
+        {
+            if (playAutomatically && clip != null) Play();
+        }
+
+        void Update()
+        {
+            if (!_playing || clip == null) return;
+            _time += Time.deltaTime;
+            foreach (AnimationEvent e in clip.events)
+                if (e.time > _sent && e.time <= _time) gameObject.SendMessage(e.functionName);
+            _sent = _time;
+        }
 
         public AnimationState this[string name]
         {

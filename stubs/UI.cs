@@ -1,5 +1,9 @@
 // Stand-in for Unity's UI package (UnityEngine.UI): Text, Image, Slider and CanvasScaler keep their
-// values so the host can print what the screen shows; nothing is drawn.
+// values so the host can print what the screen shows; nothing is drawn. A Button keeps its calls as a
+// scene file's persistent calls do.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine.UI
 {
     public class VertexHelper
@@ -47,5 +51,36 @@ namespace UnityEngine.UI
     public class CanvasScaler : MonoBehaviour
     {
         public Vector2 referenceResolution = new Vector2(800f, 600f);
+    }
+
+    public class Button : MonoBehaviour
+    {
+        [Serializable]
+        public class PersistentCall
+        {
+            public Object m_Target;
+            public string m_MethodName;
+        }
+
+        /// <summary>The calls are kept as a target and a method name, so Instantiate points a copy's calls at the copied targets.</summary>
+        [Serializable]
+        public class ButtonClickedEvent
+        {
+            public List<PersistentCall> m_Calls = new List<PersistentCall>();
+
+            /// <summary>What the editor writes into a scene file for a call.</summary>
+            public void AddPersistentListener(Action call)
+            {
+                m_Calls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
+            }
+
+            public void Invoke()
+            {
+                foreach (PersistentCall call in m_Calls.ToArray())
+                    if (call.m_Target is Component target && target) Host.Call(target, call.m_MethodName);
+            }
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 }

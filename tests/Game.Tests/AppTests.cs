@@ -23,7 +23,7 @@ public class AppTests
     {
         Publish(new KillEvent(Vector3.zero));
         Host.Wait(2.1f);
-        Play.Click("GameOverContinue", "Load");
+        Play.Click("GameOverContinue");
     }
 
     [Fact]
@@ -36,8 +36,8 @@ public class AppTests
         Assert.Equal("MusicGame", Play.Find<AudioSource>("Music").clip.name);
         Assert.False(Play.Find<AudioSource>("Music").mute);
         EndRun();
-        Play.Click("MuteMusic", "SwitchMute");
-        Play.Click("MuteSFX", "SwitchMute");
+        Play.Click("MuteMusic");
+        Play.Click("MuteSFX");
 
         Play.Launch(false);
         Assert.Equal("SoundSFXOff", Play.Find<Image>("MuteSFX").sprite.name);
@@ -94,7 +94,7 @@ public class AppTests
     public void LeavingTheAppRemindsOfTheGiftAndALongAbsenceReloads()
     {
         Play.Launch();
-        Play.Click("GiftController", "Claim");
+        Play.Click("GiftClaim");
         GameObject menu = GameObject.Find("MenuController");
         File.Delete(UserData.Path);
         Host.Pause(true);
@@ -111,6 +111,9 @@ public class AppTests
         Assert.False(menu);
         Assert.NotNull(GameObject.Find("MenuController"));
 
+        Host.LoadScene("SceneMinigame");
+        Host.Pause(true);
+        Assert.Single(LocalNotification.Pending);
         Host.PressKey(KeyCode.Escape);
         Host.Step();
         Assert.True(Host.QuitRequested);
@@ -123,12 +126,12 @@ public class AppTests
         Camera main = Camera.main;
         Camera ui = Play.Find<Camera>("UI Camera");
         Host.Dispatch(GameController.StartGame);
-        Play.Click("PauseMenu", "Pause");
+        Play.Click("PauseButton");
         Assert.True(main.GetComponent<BlurBrightness>().enabled && ui.GetComponent<BlurBrightness>().enabled);
         Assert.Equal(Color.white, ui.GetComponent<BlurBrightness>().m_multiplyColor);
         Assert.Equal((0, CameraClearFlags.SolidColor), (main.cullingMask, main.clearFlags));
 
-        Play.Click("PauseMenu", "Resume");
+        Play.Click("ResumeButton");
         Assert.False(main.GetComponent<BlurBrightness>().enabled || ui.GetComponent<BlurBrightness>().enabled);
         Assert.Equal((-1, CameraClearFlags.Skybox), (main.cullingMask, main.clearFlags));
     }
@@ -154,7 +157,7 @@ public class AppTests
     {
         Play.Launch();
         Assert.False(Play.Find<InfoStack>("InfoStack").m_shareButton.GetComponent<Animator>().GetBool("Blink"));
-        Play.Click("GiftController", "Claim");
+        Play.Click("GiftClaim");
         Host.Wait(0.2f);
         Assert.Equal(20, Count("CoinFX(Clone)"));
         Assert.Equal("500", Play.Find<Text>("PopupReward").text);
@@ -162,7 +165,7 @@ public class AppTests
         Assert.Equal(0, Count("CoinFX(Clone)"));
         Assert.Matches("Next gift in (3m00|2m59)s", Play.Find<Text>("GiftNextTimer").text);
 
-        Play.Click("GiftContinue", "Load");
+        Play.Click("GiftContinue");
         MissionSystem.NewMission();
         Host.Dispatch(GameController.StartGame);
         Host.Step();
@@ -170,13 +173,13 @@ public class AppTests
         Assert.Equal("501", Play.Find<Text>("Currency").text);
         Publish(new SplitEvent(true, 1, Vector3.zero));
         Assert.Equal("1/5", Play.Find<Text>("MissionProgress").text);
-        Play.Click("PauseMenu", "Pause");
+        Play.Click("PauseButton");
         Assert.NotNull(GameObject.Find("PauseMissionCurrent"));
         Assert.Equal(Game.User.MissionCurrent.Description, Play.Find<Text>("StackMissionText").text);
-        Play.Click("PauseMenu", "Resume");
+        Play.Click("ResumeButton");
         Host.Wait(3.5f);
         Publish(new KillEvent(Vector3.zero));
-        GameObject.Find("FeedbackDeath(Clone)").GetComponent<AudioEmitter>().Trigger();
+        Host.Step();
         Assert.Contains(Host.Reports, r => r == "sound: Split1" || r == "sound: Split2");
         EndRun();
 
@@ -185,10 +188,9 @@ public class AppTests
         Assert.Null(GameObject.Find("DoubleCurrency"));
         Assert.Equal("1", Play.Find<Text>("BestScore").text);
         Assert.Equal("BadgeGooglePlay", Play.Find<Image>("StoreBadge").sprite.name);
-        Play.Find<AudioClick>("MoreGames").OnPointerDown(null);
-        Assert.Contains("sound: UIOk", Host.Reports);
-        Play.Click("MoreGames", "Open");
-        Assert.Contains("url: https://example.com/game", Host.Reports);
+        Host.Reports.Clear();
+        Play.Click("MoreGames");
+        Assert.Equal(new[] { "sound: UIOk", "url: https://example.com/game" }, Host.Reports.Take(2));
 
         Transform sun = GameObject.Find("Sun").transform;
         sun.localRotation = Quaternion.identity;

@@ -24,7 +24,7 @@ public class MinigameTests
     {
         MinigameSkin skin = Object.FindObjectsOfType<MinigameSkin>().First(s => Game.User.m_skins.Contains(s.m_setting.m_id) == p_owned);
         Host.Wait(1.1f);
-        Play.Click("MinigameSystem", "TriggerDive");
+        Play.Click("HookButton");
         skin.m_transform.position = p_system.m_hookRoot.position + new Vector3(0f, -2f, 0f);
         Host.Wait(0.5f);
         return skin;
@@ -42,13 +42,13 @@ public class MinigameTests
     {
         MinigameSystem.m_loopDisplay = 0;
         Play.Launch();
-        Play.Click("GiftController", "Claim");
-        Play.Click("MinigameController", "OpenMinigame");
+        Play.Click("GiftClaim");
+        Play.Click("MinigameButton");
         Assert.Equal("SceneMinigame", Host.SceneName);
         Assert.Equal(0, Game.User.m_currency);
 
         MinigameSystem ms = Play.Find<MinigameSystem>("MinigameSystem");
-        Play.Click("MinigameSystem", "TriggerDive");
+        Play.Click("HookButton");
         float[] swing = Enumerable.Range(0, 210).Select(i => { Host.Step(); return ms.m_hook.position.x; }).ToArray();
         Assert.Equal(10f, ms.m_hook.position.y);
         Assert.InRange(swing.Max(), 15f, 15.3f);
@@ -58,8 +58,8 @@ public class MinigameTests
         Assert.Equal(ms.m_hookRoot.position, skin.m_transform.position);
         Assert.NotNull(GameObject.Find("NewSkinPopup(Clone)"));
         Assert.Equal(new[] { 1, skin.m_setting.m_id }, Game.User.m_skins);
-        Play.Click("NewSkinPopup(Clone)", "Select");
-        Play.Click("MinigameBack", "Load");
+        Play.Click("Select");
+        Play.Click("MinigameBack");
         Assert.Equal(skin.m_setting.m_sprite, Play.Find<SpriteRenderer>("Player").sprite);
         Play.Launch(false);
         Assert.Equal(new[] { 1, skin.m_setting.m_id }, Game.User.m_skins);
@@ -97,7 +97,7 @@ public class MinigameTests
         Catch(ms, true);
         Assert.True(ms.m_retry.activeSelf);
         Assert.Equal(1, Game.User.m_minigameFailCount);
-        Play.Click("MinigameSystem", "RetryPay");
+        Play.Click("RetryPayButton");
         Assert.True(ms.m_retry.activeSelf);
         Host.Wait(8f);
         Assert.Equal("1", ms.m_retryCounter.text);
@@ -107,7 +107,7 @@ public class MinigameTests
 
         ms = Open(1000, Range(14));
         Catch(ms, true);
-        Play.Click("MinigameSystem", "RetryPay");
+        Play.Click("RetryPayButton");
         Assert.Equal(0, Game.User.m_currency);
         Assert.False(ms.m_retry.activeSelf);
         Catch(ms, true);
@@ -122,15 +122,17 @@ public class MinigameTests
         try
         {
             MinigameSystem ms = Open(500, Range(14));
+            Assert.True(Play.Hidden("RetryAdButton"));
             Catch(ms, true);
+            Assert.True(Play.Hidden("RetryFree"));
             Advertisement.TestResult = ShowResult.Skipped;
             Vungle.TestCompleted = false;
-            Play.Click("MinigameSystem", "RetryAd");
+            Play.Click("RetryAdButton");
             Host.Step();
             Assert.True(ms.m_retry.activeSelf);
             Advertisement.TestResult = ShowResult.Finished;
             Vungle.TestCompleted = true;
-            Play.Click("MinigameSystem", "RetryAd");
+            Play.Click("RetryAdButton");
             Host.Step();
             Assert.False(ms.m_retry.activeSelf);
             Assert.Equal(1, Game.User.m_adWatchCount);
@@ -139,7 +141,7 @@ public class MinigameTests
             Catch(ms, true);
             Assert.True(ms.m_retryFree.activeSelf);
             Assert.False(ms.m_retryButtons.activeSelf);
-            Play.Click("MinigameSystem", "RetryFree");
+            Play.Click("RetryFree");
             Assert.False(ms.m_retry.activeSelf);
             Assert.True(ms.m_hookNet2.activeSelf);
             Assert.False(ms.m_hookNet.activeSelf);
@@ -173,12 +175,12 @@ public class MinigameTests
 
         Assert.Equal(new[] { "SkinUnlockPopup(Clone)" }, Popups());
         Assert.Equal("Clover", Play.Find<Text>("NewSkinName").text);
-        Play.Click("SkinUnlockPopup(Clone)", "Select");
+        Play.Click("Select");
         Assert.Equal(31, Game.User.m_skinSelected);
         Assert.Equal("Owl", Play.Find<Text>("NewSkinName").text);
-        Play.Click("SkinUnlockPopup(Clone)", "Close");
+        Play.Click("Close");
         Assert.Equal(new[] { "BackgroundUnlockPopup(Clone)" }, Popups());
-        Play.Click("BackgroundUnlockPopup(Clone)", "Select");
+        Play.Click("Select");
         Assert.Empty(Popups());
         Assert.Equal("bg02", Game.User.m_backgroundSelected);
 
@@ -211,7 +213,7 @@ public class MinigameTests
         while (Popups().Length > 0)
         {
             shown.Add(Play.Find<Text>("NewSkinName").text);
-            Play.Click("SkinUnlockPopup(Clone)", "Close");
+            Play.Click("Close");
         }
         Assert.Equal(new[] { "Clover", "Star", "Owl", "Clock", "Treasure", "Ghost", "Ribbon", "Medal" }, shown);
         Host.LoadScene("SceneGame");

@@ -30,9 +30,17 @@ public static class Play
         return GameObject.Find(p_name).GetComponent<T>();
     }
 
-    public static void Click(string p_object, string p_method)
+    /// <summary>A button press as the host makes it (`click BUTTON`), then the next frame; the button must show.</summary>
+    public static void Click(string p_button)
     {
-        Host.Dispatch(() => GameObject.Find(p_object).SendMessage(p_method));
+        Assert.False(Hidden(p_button));
         Host.Step();
+    }
+
+    /// <summary>Presses as the host does; true when no active button of that name was there to press.</summary>
+    public static bool Hidden(string p_button)
+    {
+        Program.Run(new[] { "click", p_button });
+        return Host.Reports.Remove("no active button " + p_button);
     }
 }

@@ -74,9 +74,9 @@ public class RewardTests
         Game.User.m_nextGiftTimestamp = Utils.Timestamp() + 600;
         MinigameSystem.m_loopDisplay = 0;
         Relaunch();
-        Play.Click("MinigameController", "OpenMinigame");
+        Play.Click("MinigameButton");
         Assert.InRange(MissionSystem.RemainingTime, -1, 0);
-        Play.Click("MinigameBack", "Load");
+        Play.Click("MinigameBack");
         Assert.Equal("Mission 13", Game.User.MissionCurrent.m_missionData);
 
         Host.Dispatch(GameController.StartGame);
@@ -86,7 +86,7 @@ public class RewardTests
         Assert.Equal("5/5", Text("MissionProgress"));
         Assert.Equal("Split 5 items in one run", Text("InfoText"));
         Assert.NotNull(GameObject.Find("InfoSuccess"));
-        Play.Click("PauseMenu", "Pause");
+        Play.Click("PauseButton");
         Assert.NotNull(GameObject.Find("PauseMissionCurrent"));
         Assert.Equal("Completed!", Text("StackMissionProgress"));
     }
@@ -96,19 +96,19 @@ public class RewardTests
     {
         Play.Launch();
         Game.User.m_missionCount = 3;
-        Game.User.m_currency = 500;
+        Game.User.m_currency = 100;
         Current("Mission 01", 20);
         Relaunch();
-        Play.Click("MissionController", "Claim");
-        Assert.Equal("500", Text("PopupCurrency"));
+        Play.Click("MissionClaim");
+        Assert.Equal("100", Text("PopupCurrency"));
         Assert.InRange(MissionSystem.RemainingTime, 3 * 3600 - 1, 3 * 3600);
         Host.Wait(2.6f);
-        Assert.Equal("650", Text("PopupCurrency"));
-        Play.Click("DoubleReward", "Watch");
-        Assert.Equal(800, Game.User.m_currency);
+        Assert.Equal("250", Text("PopupCurrency"));
+        Play.Click("DoubleReward");
+        Assert.Equal(400, Game.User.m_currency);
 
         Host.Wait(2.6f);
-        Play.Click("MissionNextTimer", "WatchAd");
+        Play.Click("MissionWatchAd");
         Assert.NotNull(Game.User.MissionCurrent);
         Assert.Equal(-1, Game.User.m_nextMissionTimestamp);
     }
@@ -117,9 +117,7 @@ public class RewardTests
     public void GiftsPay500ThenTheShuffledStackOnTheirTimers()
     {
         Play.Launch();
-        Play.Click("GiftController", "RegisterPush");
-        Assert.True(Game.User.m_localNotificationReminderAsked);
-        Play.Click("GiftController", "Claim");
+        Play.Click("GiftClaim");
         Assert.Equal("0", Text("PopupCurrency"));
         Assert.Equal("500", Text("PopupReward"));
         var timers = new List<int> { GiftSystem.RemainingTime };
@@ -131,13 +129,18 @@ public class RewardTests
         {
             Game.User.m_nextGiftTimestamp = Utils.Timestamp();
             Relaunch();
-            Play.Click("GiftController", "Claim");
+            Play.Click("GiftClaim");
             timers.Add(GiftSystem.RemainingTime);
         }
         // A second may tick between the claim and the reading.
         Assert.All(timers.Zip(new[] { 180, 600, 10800 }), t => Assert.InRange(t.First, t.Second - 1, t.Second));
         int last = int.Parse(Text("PopupReward"));
         Assert.Equal(new[] { 150, 150, 150, 150, 150, 300, 300, 500 }, Game.User.m_giftStack.Concat(new[] { last, Game.User.m_currency - 500 - last }).OrderBy(r => r));
+
+        PastFirstMinigame(0);
+        MenuShows("GiftController");
+        Play.Click("GiftRemindMe");
+        Assert.True(Game.User.m_localNotificationReminderAsked);
     }
 
     [Fact]
@@ -146,16 +149,16 @@ public class RewardTests
         Play.Launch();
         PastFirstMinigame(450);
         MenuShows("AdRewardController");
-        Play.Click("AdRewardController", "Watch");
+        Play.Click("AdRewardWatch");
         int paid = Game.User.m_currency - 450;
         Assert.Equal(new[] { 100, 100, 100, 100, 100, 100, 100, 200 }, Game.User.m_adRewardStack.Append(paid).OrderBy(r => r));
 
         Game.User.m_gameCounter = 2;
         Game.User.m_nextGiftTimestamp = 0;
         Relaunch();
-        Play.Click("GiftController", "Claim");
+        Play.Click("GiftClaim");
         Host.Wait(2.6f);
-        Play.Click("DoubleReward", "Watch");
+        Play.Click("DoubleReward");
         Assert.Equal(450 + paid + 500 + 500, Game.User.m_currency);
     }
 
@@ -200,7 +203,7 @@ public class RewardTests
         for (int i = 0; i < 4; i++)
         {
             Die();
-            Play.Click("GameOverContinue", "Load");
+            Play.Click("GameOverContinue");
             shown.Add(Assert.Single(Cards()));
         }
         Assert.Contains("MissionController,ScreenshotController,GiftController,Promote", string.Join(",", shown.Concat(shown)));
@@ -305,11 +308,11 @@ public class RewardTests
         {
             Advertisement.TestReady = false;
             Vungle.TestCompleted = false;
-            Play.Click("MissionController", "Replace");
+            Play.Click("MissionReplace");
             Vungle.TestReady = false;
             Advertisement.TestReady = true;
             Advertisement.TestResult = ShowResult.Failed;
-            Play.Click("MissionController", "Replace");
+            Play.Click("MissionReplace");
             Assert.Equal(new[] { "ad: vungle", "ad: rewardedVideo" }, Host.Reports.Where(r => r.StartsWith("ad:")));
             Assert.Equal("Mission 13", Game.User.MissionCurrent.m_missionData);
         }
@@ -318,8 +321,9 @@ public class RewardTests
             Advertisement.TestReady = Vungle.TestReady = Vungle.TestCompleted = true;
             Advertisement.TestResult = ShowResult.Finished;
         }
-        Play.Click("MissionController", "Replace");
+        Play.Click("MissionReplace");
         Assert.Equal("Mission 07", Game.User.MissionCurrent.m_missionData);
+        Assert.True(Play.Hidden("MissionReplace"));
         Assert.Equal(0, Game.User.m_currency);
     }
 }

@@ -102,8 +102,8 @@ public class RunTests
         Assert.Contains("score: 6 on bestscore", Host.Reports);
         Assert.NotNull(GameObject.Find("GameOverMenu"));
 
-        Play.Click("GameOverContinue", "Load");
-        Play.Click("Leaderboard", "Open");
+        Play.Click("GameOverContinue");
+        Play.Click("Leaderboard");
         Assert.Contains("leaderboard", Host.Reports);
     }
 
@@ -118,13 +118,13 @@ public class RunTests
         Host.Wait(2.1f);
         Assert.NotNull(GameObject.Find("NewBestScore"));
         Assert.Null(GameObject.Find("GameOverMenu"));
-        Play.Click("BestScoreShare", "Share");
+        Play.Click("BestScoreShare");
         Assert.Equal(1, Game.User.m_shareCount);
         Assert.Null(GameObject.Find("NewBestScore"));
         Assert.NotNull(GameObject.Find("GameOverMenu"));
 
         Game.User.m_forcedAd = 3;
-        Play.Click("GameOverContinue", "Load");
+        Play.Click("GameOverContinue");
         Host.Dispatch(GameController.StartGame);
         Kill();
         Host.Wait(2.1f);
@@ -135,7 +135,7 @@ public class RunTests
         Assert.NotNull(GameObject.Find("NoAds"));
         Assert.Equal(0, Game.User.m_forcedAd);
 
-        Play.Click("NoAdsContinue", "Load");
+        Play.Click("NoAdsContinue");
         Game.User.m_forcedAd = 3;
         Game.User.m_purchaseCount = 1;
         Host.Reports.Clear();
@@ -150,13 +150,14 @@ public class RunTests
     public void PauseStopsTheRunAndResumeCountsDownToNormalSpeed()
     {
         Play.Launch();
+        Assert.True(Play.Hidden("PauseButton") && Play.Hidden("ResumeButton"));
         Host.Dispatch(GameController.StartGame);
         Host.Wait(1.1f);
-        Play.Click("PauseMenu", "Pause");
+        Play.Click("PauseButton");
         Host.Wait(3f);
         Assert.Equal(2, Spawned().Length);
 
-        Play.Click("PauseMenu", "Resume");
+        Play.Click("ResumeButton");
         var counts = new List<string>();
         for (int i = 0; i < 100; i++)
         {

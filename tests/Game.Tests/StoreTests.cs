@@ -40,13 +40,13 @@ public class StoreTests
             Host.Wait(3f);
             Assert.Contains(2.99m.ToString("0.00"), Play.Find<Text>("NoAdsPrice").text);
 
-            Play.Click("GameOver(Clone)", "PurchaseNoAds");
+            Play.Click("NoAdsPurchase");
             Assert.Contains("purchase: " + Id("noads") + " declined", Host.Reports);
             Assert.Equal(0, Game.User.m_currency);
             Assert.NotNull(GameObject.Find("NoAds"));
 
             UnityPurchasing.TestApprovesPurchases = true;
-            Play.Click("GameOver(Clone)", "PurchaseNoAds");
+            Play.Click("NoAdsPurchase");
             Assert.Equal(5000, Game.User.m_currency);
             Assert.Null(GameObject.Find("NoAds"));
             Assert.NotNull(GameObject.Find("GameOverMenu"));
@@ -116,19 +116,27 @@ public class StoreTests
     public void PromoteSellsItsSkinForCoinsOrUnlocksItByLink()
     {
         Play.Launch();
+        LockOnly(13);
+        Game.User.m_currency = 5000;
+        Assert.Equal(13, ShowPromote().m_id);
+        Assert.True(Play.Hidden("PromotePayCurrency") && Play.Hidden("PromoteBuy") && Play.Hidden("PromoteGame") && Play.Hidden("PromoteFacebook"));
+        Assert.DoesNotContain(13, Game.User.m_skins);
+
         LockOnly(42);
         Game.User.m_currency = 1000;
+        Host.LoadScene("SceneGame");
+        Host.Step();
         Assert.Equal(42, ShowPromote().m_id);
         Assert.NotNull(GameObject.Find("PromotePay"));
         Assert.NotNull(GameObject.Find("PromoteCoins"));
         Assert.Null(GameObject.Find("PromoteGame"));
-        Play.Click("Promote", "Pay");
-        Play.Click("Promote", "PayCurrency");
+        Play.Click("PromoteBuy");
+        Play.Click("PromotePayCurrency");
         Assert.Contains("purchase: " + Id("42") + " declined", Host.Reports);
         Assert.Equal(1000, Game.User.m_currency);
 
         Game.User.m_currency = 2500;
-        Play.Click("Promote", "PayCurrency");
+        Play.Click("PromotePayCurrency");
         Assert.Equal(500, Game.User.m_currency);
         Assert.Contains(42, Game.User.m_skins);
         Assert.NotNull(GameObject.Find("SkinUnlockPopup(Clone)"));
@@ -138,7 +146,7 @@ public class StoreTests
         Host.Step();
         SkinSetting heart = ShowPromote();
         Assert.NotNull(GameObject.Find("PromoteGame"));
-        Play.Click("Promote", "Unlock");
+        Play.Click("PromoteGame");
         Assert.Contains("url: " + heart.m_urlAndroid, Host.Reports);
         Host.Wait(0.4f);
         Assert.DoesNotContain(51, Game.User.m_skins);
