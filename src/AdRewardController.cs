@@ -116,17 +116,18 @@ public class AdRewardController : MonoBehaviour
         // from granting this reward. Skipped or failed views grant nothing.
         if (p_event.m_sender == this && p_event.m_complete)
         {
-            // Claim runs before the popup is built, so the popup's currency text already includes
-            // the reward.
-            int adReward = AdRewardSystem.Claim();
-
-            NotificationSystem.Publish(new WatchAdEvent(AdType.Currency));
-
             GameObject popup = Instantiate(m_popup);
             BlurSystem.BlurScreen(BlurMode.Normal);
             // The popup prefab must carry both CurrencyDisplay and RewardDisplay.
             CurrencyDisplay currencyDisplay = popup.GetComponent<CurrencyDisplay>();
             currencyDisplay.m_text.text = Obdevel.Utils.FormatNumber(Obdevel.Game.User.m_currency);
+
+            // Claim runs after the popup's balance is written, so the popup counts up to the
+            // reward.
+            int adReward = AdRewardSystem.Claim();
+
+            NotificationSystem.Publish(new WatchAdEvent(AdType.Currency));
+
             RewardDisplay rewardDisplay = popup.GetComponent<RewardDisplay>();
             rewardDisplay.SetReward(adReward);
         }

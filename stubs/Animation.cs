@@ -106,8 +106,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool _playing = true;
-        public bool isPlaying { get { return _playing; } }
-        public void Stop() { _playing = false; }
+        public void Stop() { }
     }
 }

@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public class PropertyAttribute : Attribute { }
-
     public sealed class CreateAssetMenuAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]
@@ -16,14 +14,14 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent) { }
     }
 
-    public sealed class RangeAttribute : PropertyAttribute
+    public sealed class RangeAttribute : Attribute
     {
         public RangeAttribute(float min, float max) { }
     }
 
     public sealed class HideInInspector : Attribute { }
 
-    public sealed class SpaceAttribute : PropertyAttribute { }
+    public sealed class SpaceAttribute : Attribute { }
 
     public sealed class AddComponentMenu : Attribute
     {

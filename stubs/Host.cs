@@ -290,13 +290,6 @@ namespace UnityEngine
                 }
                 if (go.transform._parent != null) go.transform._parent._children.Remove(go.transform);
             }
-            else if (obj is Component comp)
-            {
-                if (comp is Behaviour b && b._onEnabled) { b._onEnabled = false; Call(b, "OnDisable"); }
-                if (comp._awoken) Call(comp, "OnDestroy");
-                comp._destroyed = true;
-                comp._gameObject._components.Remove(comp);
-            }
             else
             {
                 obj._destroyed = true;
@@ -444,12 +437,6 @@ namespace UnityEngine
             if (value == null || value is string) return value;
             if (value is Object o) return map.TryGetValue(o, out Object copy) ? copy : o;
             Type type = value.GetType();
-            if (value is Array array)
-            {
-                Array result = Array.CreateInstance(type.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++) result.SetValue(CopyValue(array.GetValue(i), map), i);
-                return result;
-            }
             if (value is IList list && type.IsGenericType)
             {
                 var result = (IList)Activator.CreateInstance(type);

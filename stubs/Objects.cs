@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52 }
+    public enum HideFlags { DontSave = 52 }
 
     public class Object
     {
@@ -67,8 +67,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -89,7 +87,6 @@ namespace UnityEngine
             _components.Add(c);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)_components[0]; } }
         public bool activeSelf { get { return _active; } }
         public bool activeInHierarchy { get { return _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
@@ -114,13 +111,6 @@ namespace UnityEngine
             foreach (Component c in _components)
                 if (c is T t) return t;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in _components)
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
 
         public T GetComponentInParent<T>()
@@ -153,9 +143,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject.transform; } }
         public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
     }
 
@@ -183,9 +171,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour _owner;
         internal IEnumerator _routine;
@@ -195,7 +181,7 @@ namespace UnityEngine
         internal int _resumeFrame;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float _seconds;
         public WaitForSeconds(float seconds) { _seconds = seconds; }
@@ -217,7 +203,7 @@ namespace UnityEngine
             set { localPosition = _parent == null ? value : value - _parent.position; }
         }
 
-        public Transform parent { get { return _parent; } set { SetParent(value); } }
+        public Transform parent { get { return _parent; } }
         public Transform GetChild(int index) { return _children[index]; }
 
         public void SetParent(Transform p) { SetParent(p, true); }

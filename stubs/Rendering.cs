@@ -9,8 +9,8 @@ namespace UnityEngine
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2 }
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperRight = 2 }
+    public enum FontStyle { }
 
     public class Camera : Behaviour
     {
@@ -24,7 +24,7 @@ namespace UnityEngine
             get
             {
                 foreach (Camera cam in allCameras)
-                    if (cam.tag == "MainCamera") return cam;
+                    if (cam.gameObject.tag == "MainCamera") return cam;
                 return null;
             }
         }
@@ -78,9 +78,7 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public class Renderer : Component { }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite;
         public Color color = Color.white;

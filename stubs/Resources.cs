@@ -78,23 +78,14 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        const int MaxDepth = 10;
-
         public static string ToJson(object obj)
         {
             using (var stream = new MemoryStream())
             {
                 using (var writer = new Utf8JsonWriter(stream))
-                    WriteObject(writer, obj, obj.GetType(), 0);
+                    WriteObject(writer, obj, obj.GetType());
                 return System.Text.Encoding.UTF8.GetString(stream.ToArray());
             }
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            object obj = RuntimeHelpers.GetUninitializedObject(typeof(T));
-            FromJsonOverwrite(json, obj);
-            return (T)obj;
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
@@ -123,45 +114,37 @@ namespace UnityEngine
 
         static Type Element(Type type)
         {
-            if (type.IsArray) return type.GetElementType();
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return type.GetGenericArguments()[0];
             return null;
         }
 
-        static void WriteObject(Utf8JsonWriter writer, object obj, Type type, int depth)
+        static void WriteObject(Utf8JsonWriter writer, object obj, Type type)
         {
             if (obj == null) obj = RuntimeHelpers.GetUninitializedObject(type);
             writer.WriteStartObject();
             foreach (FieldInfo f in Fields(type))
             {
                 writer.WritePropertyName(f.Name);
-                WriteValue(writer, f.GetValue(obj), f.FieldType, depth + 1);
+                WriteValue(writer, f.GetValue(obj), f.FieldType);
             }
             writer.WriteEndObject();
         }
 
-        static void WriteValue(Utf8JsonWriter writer, object value, Type type, int depth)
+        static void WriteValue(Utf8JsonWriter writer, object value, Type type)
         {
             if (type == typeof(string)) writer.WriteStringValue((string)value ?? string.Empty);
             else if (type == typeof(bool)) writer.WriteBooleanValue((bool)value);
             else if (type.IsEnum) writer.WriteNumberValue(Convert.ToInt64(value));
             else if (type == typeof(float)) writer.WriteNumberValue((float)value);
-            else if (type == typeof(double)) writer.WriteNumberValue((double)value);
             else if (type.IsPrimitive) writer.WriteNumberValue(Convert.ToInt64(value));
-            else if (typeof(Object).IsAssignableFrom(type))
-            {
-                if (Object.IsNull((Object)value)) writer.WriteNullValue();
-                else writer.WriteStringValue(((Object)value).name);
-            }
             else if (Element(type) != null)
             {
                 writer.WriteStartArray();
                 if (value != null)
-                    foreach (object item in (IList)value) WriteValue(writer, item, Element(type), depth);
+                    foreach (object item in (IList)value) WriteValue(writer, item, Element(type));
                 writer.WriteEndArray();
             }
-            else if (depth > MaxDepth) writer.WriteNullValue();
-            else WriteObject(writer, value, type, depth);
+            else WriteObject(writer, value, type);
         }
 
         static void ReadObject(JsonElement json, object obj)
@@ -188,12 +171,6 @@ namespace UnityEngine
                 var list = new List<object>();
                 if (json.ValueKind == JsonValueKind.Array)
                     foreach (JsonElement item in json.EnumerateArray()) list.Add(ReadValue(item, element));
-                if (type.IsArray)
-                {
-                    Array array = Array.CreateInstance(element, list.Count);
-                    for (int i = 0; i < list.Count; i++) array.SetValue(list[i], i);
-                    return array;
-                }
                 var result = (IList)Activator.CreateInstance(type);
                 foreach (object item in list) result.Add(item);
                 return result;

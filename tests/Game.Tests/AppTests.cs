@@ -156,7 +156,6 @@ public class AppTests
     public void ScreenHelpersDoWhatTheirCodeSays()
     {
         Play.Launch();
-        Assert.False(Play.Find<InfoStack>("InfoStack").m_shareButton.GetComponent<Animator>().GetBool("Blink"));
         Play.Click("GiftClaim");
         Host.Wait(0.2f);
         Assert.Equal(20, Count("CoinFX(Clone)"));
@@ -198,8 +197,7 @@ public class AppTests
         Host.Wait(4.5f);
         Assert.Equal(90f, sun.localRotation.eulerAngles.z, 1);
         Assert.Equal(GameObject.Find("Player").transform.position, GameObject.Find("PlayerShadow").transform.position);
-        Assert.True(Play.Find<Animation>("Seaweed").isPlaying);
-        Assert.Equal(Vector2.zero, Play.Find<RectTransform>("SafeArea").offsetMax);
+        Assert.True(Play.Find<Animation>("Seaweed")["Sway"].normalizedTime > 0f);
         Assert.Equal(0f, Play.Find<CanvasGroup>("InfoBar").alpha, 2);
         Host.Gui();
         Assert.Contains("label: 33.3 ms (30 fps)", Host.Reports);

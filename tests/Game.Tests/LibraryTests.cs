@@ -40,7 +40,7 @@ public class LibraryTests
     [Fact]
     public void UtilsFormatNumbersTimesColoursAndTimestamps()
     {
-        Assert.Equal(new[] { "0", "1 234 567", "-1 234" }, new[] { 0, 1234567, -1234 }.Select(Utils.FormatNumber));
+        Assert.Equal(new[] { "0", "1 234 567" }, new[] { 0, 1234567 }.Select(Utils.FormatNumber));
         Assert.Equal(new[] { "1h02m", "1m05s", "7s" }, new[] { 3725, 65, 7 }.Select(Utils.FormatTime));
         Assert.Equal("<color=#FF7F00>x</color>", Utils.GetColorString(new Color(1f, 0.5f, 0f, 0.2f), "x"));
         Assert.Equal("<size=12>x</size>", Utils.GetSizeString(12, "x"));

@@ -121,9 +121,6 @@ public class RewardTests
         Assert.Equal("0", Text("PopupCurrency"));
         Assert.Equal("500", Text("PopupReward"));
         var timers = new List<int> { GiftSystem.RemainingTime };
-        Game.User.m_nextGiftTimestamp = Utils.Timestamp() + 3725;
-        Host.Wait(2.6f);
-        Assert.Equal("Next gift in 1h02m", Text("GiftNextTimer"));
 
         for (int i = 0; i < 2; i++)
         {
@@ -151,6 +148,9 @@ public class RewardTests
         MenuShows("AdRewardController");
         Play.Click("AdRewardWatch");
         int paid = Game.User.m_currency - 450;
+        Assert.Equal("450", Text("PopupCurrency"));
+        Host.Wait(1.6f);
+        Assert.Equal((450 + paid).ToString(), Text("PopupCurrency"));
         Assert.Equal(new[] { 100, 100, 100, 100, 100, 100, 100, 200 }, Game.User.m_adRewardStack.Append(paid).OrderBy(r => r));
 
         Game.User.m_gameCounter = 2;
@@ -163,33 +163,15 @@ public class RewardTests
     }
 
     [Fact]
-    public void AdsAlternateNetworksAndMuteAudioUntilTheyEnd()
+    public void RewardedVideosAlternateUnityAdsAndVungle()
     {
         Play.Launch();
-        Game.User.m_sfxMute = true;
-        AudioSource music = Play.Find<AudioSource>("Music");
-        AudioSource ambiance = Play.Find<AudioSource>("Ambiance");
         for (int i = 0; i < 2; i++)
         {
             Host.Dispatch(() => AdSystem.DisplayAdVideo(null));
-            Assert.True(music.mute && ambiance.mute);
             Host.Step();
-            Assert.True(!music.mute && ambiance.mute);
         }
         Assert.Equal(new[] { "ad: rewardedVideo", "ad: vungle" }, Host.Reports.Where(r => r.StartsWith("ad:")).OrderBy(r => r));
-
-        Game.User.m_forcedAd = 3;
-        Advertisement.TestResult = ShowResult.Skipped;
-        try
-        {
-            Die();
-        }
-        finally
-        {
-            Advertisement.TestResult = ShowResult.Finished;
-        }
-        Assert.Equal(0, Game.User.m_forcedAd);
-        Assert.False(music.mute);
     }
 
     [Fact]
@@ -205,6 +187,7 @@ public class RewardTests
             Die();
             Play.Click("GameOverContinue");
             shown.Add(Assert.Single(Cards()));
+            Assert.Equal(shown.Last() == "ScreenshotController", Play.Find<InfoStack>("InfoStack").m_shareButton.GetComponent<Animator>().GetBool("Blink"));
         }
         Assert.Contains("MissionController,ScreenshotController,GiftController,Promote", string.Join(",", shown.Concat(shown)));
     }

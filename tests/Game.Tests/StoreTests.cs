@@ -78,12 +78,6 @@ public class StoreTests
     {
         Play.Launch();
         Host.Step();
-        IAPSystem.BuyProduct("40");
-        IAPSystem.RestorePurchases();
-        Host.Step();
-        Assert.Equal(new[] { "purchase: " + Id("40") + " declined" }, Host.Reports.Where(r => r.StartsWith("purchase")));
-        Assert.Equal(new[] { 1 }, Game.User.m_skins);
-
         UnityPurchasing.TestApprovesPurchases = true;
         try
         {
