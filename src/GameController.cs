@@ -390,8 +390,9 @@ public class GameController : MonoBehaviour
 
     public static void EndGame()
     {
-        if (Instance != null && Started == true)
+        if (Instance != null && Started == true && !Instance._gameOver)
         {
+            Instance._gameOver = true;
             Instance.GameOver();
         }
     }

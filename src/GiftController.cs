@@ -78,7 +78,7 @@ public class GiftController : MonoBehaviour {
 			m_nextMinigame.SetActive(m_buttonDoubleReward != null && m_buttonDoubleReward.activeInHierarchy && MinigameSystem.SkinAvailable() && amountLeft > 0 && amountLeft <= 100);
 		}
 		if (m_nextTimer != null)
-			m_nextTimer.SetActive(!m_nextMinigame.activeInHierarchy && GiftSystem.RemainingTime > 0);
+			m_nextTimer.SetActive((m_nextMinigame == null || !m_nextMinigame.activeInHierarchy) && GiftSystem.RemainingTime > 0);
 	}
 
 	public void UpdateDisplay()

@@ -58,7 +58,7 @@ public class IAPSystem : MonoBehaviour, IStoreListener{
 
 	void OnApplicationPause( bool pauseStatus )
 	{
-		if (pauseStatus == false)
+		if (pauseStatus == false && !IsInitialized())
 			Initialize();
 	}
     

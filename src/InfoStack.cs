@@ -27,6 +27,7 @@ public class InfoStack : MonoBehaviour
     private static int _loopInfo;
     private static int _loopCurrencyAd;
     private bool _loopMinigameIncr;
+    private bool _loopMinigameHidden;
     
     private void Start()
 	{
@@ -108,15 +109,20 @@ public class InfoStack : MonoBehaviour
             activeMinigame = false;
         }
         // The minigame rotation advances only once per stack; it hides the minigame on remainders
-        // 1, 3 and 4 of five, so it shows on two in five.
+        // 1, 3 and 4 of five, so it shows on two in five, and a hidden minigame stays hidden on
+        // later refreshes.
         if (activeMinigame && !_loopMinigameIncr)
         {
             _loopMinigameIncr = true;
             if (MinigameSystem.m_loopDisplay % 5 == 1 || MinigameSystem.m_loopDisplay % 5 == 3 || MinigameSystem.m_loopDisplay % 5 == 4)
             {
-                activeMinigame = false;
+                _loopMinigameHidden = true;
             }
             MinigameSystem.m_loopDisplay++;
+        }
+        if (_loopMinigameHidden)
+        {
+            activeMinigame = false;
         }
         m_minigameController.gameObject.SetActive(activeMinigame);
         m_giftController.gameObject.SetActive(!activeMinigame && _flagGift);

@@ -45,11 +45,10 @@ public class LanguageManager
 	
 	static public void SetLanguage(SystemLanguage language)
 	{
-		currentSystemLanguage = language;
-		
-		Dictionary<string, string> dict = LanguageSettings.LoadLanguageXML(currentSystemLanguage.ToString());
+		Dictionary<string, string> dict = LanguageSettings.LoadLanguageXML(language.ToString());
 		if ( dict != null )
 		{
+			currentSystemLanguage = language;
 			_languageDictionary = dict;
 		}
 	}

@@ -26,9 +26,6 @@ public class MinigameController : MonoBehaviour
     void Start()
     {
         NotificationSystem.Subscribe(this);
-        // Availability is computed once; a later CurrencyUpdateEvent redraws the texts but keeps
-        // this flag, so the button state can lag behind the balance.
-        _minigameAvailable = MinigameSystem.SkinAvailable() && Game.User.m_currency >= Game.Data.m_priceMinigame;
         UpdateDisplay();
     }
 
@@ -52,6 +49,7 @@ public class MinigameController : MonoBehaviour
 
     public void UpdateDisplay()
     {
+        _minigameAvailable = MinigameSystem.SkinAvailable() && Game.User.m_currency >= Game.Data.m_priceMinigame;
         if (m_text != null)
         {
             // Shows the amount still missing, for example price 500 and balance 320 gives 180. It

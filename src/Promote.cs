@@ -80,8 +80,8 @@ public class Promote : MonoBehaviour
         if (_setting != null)
         {
             m_display.SetSetting(_setting);
+            UpdateButtons();
         }
-        UpdateButtons();
     }
 
     private void UpdateButtons()

@@ -68,9 +68,9 @@ namespace Obdevel
 		public static string FormatTime(int p_seconds) {
 			TimeSpan span = TimeSpan.FromSeconds(p_seconds);
 
-            if (span.Hours > 0)
+            if ((int)span.TotalHours > 0)
             {
-                return string.Format("{0}h{1:D2}m", span.Hours, span.Minutes);
+                return string.Format("{0}h{1:D2}m", (int)span.TotalHours, span.Minutes);
             }
             else if (span.Minutes > 0)
             {

@@ -201,6 +201,14 @@ public class RewardTests
         Assert.Equal(new[] { true, false, true, false, false }, Relaunches(5).Select(c => c.Contains("MinigameController")));
         Game.User.m_currency = 450;
         Assert.Single(Relaunches(2), c => c.SequenceEqual(new[] { "AdRewardController" }));
+
+        // A minigame hidden by the rotation stays hidden when closing an unlock popup refreshes the stack.
+        MinigameSystem.m_loopDisplay = 1;
+        Game.User.m_currency = 500;
+        Game.User.m_shareCount = 5;
+        Relaunch();
+        Play.Click("Close");
+        Assert.DoesNotContain("MinigameController", Cards());
     }
 
     [Fact]
