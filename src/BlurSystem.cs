@@ -73,32 +73,32 @@ public class BlurSystem : MonoBehaviour
             if (_blurMode != p_mode)
             {
                 Color addValue = Color.black;
-                Color multiValue = Color.white;
-                float deValue = 0f;
+                Color multiplyValue = Color.white;
+                float desaturateValue = 0f;
 
                 if (p_mode == BlurMode.Desaturate)
                 {
-                    deValue = 1f;
-                    multiValue = new Color(0.9f, 0.9f, 0.9f, 0.9f);
+                    desaturateValue = 1f;
+                    multiplyValue = new Color(0.9f, 0.9f, 0.9f, 0.9f);
                 }
                 else if (p_mode == BlurMode.Dark)
                 {
-                    multiValue = new Color(0.85f, 0.85f, 0.85f, 0.85f);
+                    multiplyValue = new Color(0.85f, 0.85f, 0.85f, 0.85f);
                 }
 
 
                 if (_instance._blur != null)
                 {
-                    _instance._blur.m_desaturate = deValue;
+                    _instance._blur.m_desaturate = desaturateValue;
                     _instance._blur.m_addColor = addValue;
-                    _instance._blur.m_multiplyColor = multiValue;
+                    _instance._blur.m_multiplyColor = multiplyValue;
                 }
 
                 if (_instance.BlurUI != null)
                 {
-                    _instance.BlurUI.m_desaturate = deValue;
+                    _instance.BlurUI.m_desaturate = desaturateValue;
                     _instance.BlurUI.m_addColor = addValue;
-                    _instance.BlurUI.m_multiplyColor = multiValue;
+                    _instance.BlurUI.m_multiplyColor = multiplyValue;
                 }
 
                 _instance.RenderImage();

@@ -331,7 +331,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void GenerateItem()
     {
-        List<float> dividerY = new List<float>
+        List<float> columns = new List<float>
         {
             -6f,
             -3f,
@@ -343,10 +343,10 @@ public class GameController : MonoBehaviour
         int maxIndex = 1 + Mathf.Min(this.m_items.Count - 1, (int)CurrentTime / 30);
         for (int i = 0; i < nbItem; i++)
         {
-            float posX = dividerY[UnityEngine.Random.Range(0, dividerY.Count)];
+            float posX = columns[UnityEngine.Random.Range(0, columns.Count)];
             // Removing the chosen column keeps two items in the same spawn from sharing an x
             // position.
-            dividerY.Remove(posX);
+            columns.Remove(posX);
             Vector3 position = new Vector3(posX, UnityEngine.Random.Range(18f, 21f), 0f);
             int index = UnityEngine.Random.Range(0, maxIndex);
             GameObject prefab = this.m_items[index];
@@ -356,10 +356,10 @@ public class GameController : MonoBehaviour
                 prefab = this.m_bomb;
             }
             GameObject item = UnityEngine.Object.Instantiate<GameObject>(prefab, position, Quaternion.identity);
-            RandomForce component = item.GetComponent<RandomForce>();
-            if (component != null)
+            RandomForce randomForce = item.GetComponent<RandomForce>();
+            if (randomForce != null)
             {
-                component.enabled = true;
+                randomForce.enabled = true;
             }
         }
     }

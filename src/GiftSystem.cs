@@ -69,9 +69,9 @@ public class GiftSystem : MonoBehaviour {
     public static void NewGiftStack()
     {
         System.Random rnd = new System.Random();
-        int[] tempArray = giftRewardTemplate.OrderBy(x => rnd.Next()).ToArray();
+        int[] giftRewards = giftRewardTemplate.OrderBy(x => rnd.Next()).ToArray();
         Obdevel.Game.User.m_giftStack.Clear();
-        Obdevel.Game.User.m_giftStack.AddRange(tempArray);
+        Obdevel.Game.User.m_giftStack.AddRange(giftRewards);
     }
     
     public static void UnlockPromoteSkin(SkinSetting p_setting)

@@ -27,8 +27,8 @@ public class LanguageSettings : ScriptableObject
 		if (string.IsNullOrEmpty(p_language))
 			p_language = m_selectedLanguage;
 		Dictionary<string, string> dict = null;
-		List<TextAsset> tmp = UnityEngine.Resources.LoadAll<TextAsset>("Languages/").ToList();
-		TextAsset asset = tmp.Find(l => l.name == p_language);
+		List<TextAsset> assets = UnityEngine.Resources.LoadAll<TextAsset>("Languages/").ToList();
+		TextAsset asset = assets.Find(l => l.name == p_language);
 		if ( asset != null)
 		{
 			dict = new Dictionary<string, string>();

@@ -20,7 +20,7 @@ public class MissionProgressionDisplay : MonoBehaviour
 	/// <summary>
 	/// Starts at -1 so the first computed value always differs and gets written.
 	/// </summary>
-	private int _lastimer = -1;
+	private int _lastTimer = -1;
 	
 	private void Start()
 	{
@@ -84,10 +84,10 @@ public class MissionProgressionDisplay : MonoBehaviour
 				display = (int)(1 + mission.Data.m_goalValue - mission.m_progression);
 			
 			// Text is rewritten only when the whole-second value changes.
-			if (_lastimer != display)
+			if (_lastTimer != display)
 			{
 				m_textTimer.text = string.Format ("{0:##0}s", display);
-				_lastimer = display;
+				_lastTimer = display;
 			}
 		}
 	}

@@ -18,11 +18,11 @@ public class NextMissionTimer : MonoBehaviour
 	private void UpdateDisplay()
 	{
 		int currentTimestamp = Utils.Timestamp();
-		int remainingTimestamp = Game.User.m_nextMissionTimestamp - currentTimestamp;
+		int remainingTime = Game.User.m_nextMissionTimestamp - currentTimestamp;
 		
 		if (m_text != null)
 		{
-			m_text.text = LanguageManager.GetStringForKey("mission.next").Replace("[T]", Obdevel.Utils.FormatTime(remainingTimestamp));
+			m_text.text = LanguageManager.GetStringForKey("mission.next").Replace("[T]", Obdevel.Utils.FormatTime(remainingTime));
 		}
 	}
 	

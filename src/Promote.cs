@@ -32,10 +32,10 @@ public class Promote : MonoBehaviour
     /// </summary>
     public static bool HasPromoteSkin()
     {
-        var p1Promote = Obdevel.Game.Data.m_skins.FindAll(delegate (SkinSetting f) {
+        var promoteSkins = Obdevel.Game.Data.m_skins.FindAll(delegate (SkinSetting f) {
             return f.m_availability != Availability.Special && f.m_rarity != Rarity.Common && !Obdevel.Game.User.m_skins.Contains(f.m_id);
         });
-        return IAPSystem.IsInitialized() && p1Promote.Count > 0;
+        return IAPSystem.IsInitialized() && promoteSkins.Count > 0;
     }
 
     /// <summary>
@@ -45,13 +45,13 @@ public class Promote : MonoBehaviour
     private static SkinSetting PromoteSkin()
     {
         SkinSetting result = null;
-        var notSpePromote = Obdevel.Game.Data.m_skins.FindAll(delegate (SkinSetting f) {
+        var nonDefaultPromote = Obdevel.Game.Data.m_skins.FindAll(delegate (SkinSetting f) {
             return f.m_availability != Availability.Default && f.m_availability != Availability.Special && !Obdevel.Game.User.m_skins.Contains(f.m_id);
         });
         var rarePromote = Obdevel.Game.Data.m_skins.FindAll(delegate (SkinSetting f) {
             return f.m_availability == Availability.Default && f.m_rarity == Rarity.Rare && !Obdevel.Game.User.m_skins.Contains(f.m_id);
         });
-        if (rarePromote.Count > 0 || notSpePromote.Count > 0)
+        if (rarePromote.Count > 0 || nonDefaultPromote.Count > 0)
         {
             // Ends within two passes because at least one list is non-empty.
             while (result == null)
@@ -60,9 +60,9 @@ public class Promote : MonoBehaviour
                 {
                     result = rarePromote[Random.Range(0, rarePromote.Count)];
                 }
-                else if (_loopPromote % 2 == 1 && notSpePromote.Count > 0)
+                else if (_loopPromote % 2 == 1 && nonDefaultPromote.Count > 0)
                 {
-                    result = notSpePromote[Random.Range(0, notSpePromote.Count)];
+                    result = nonDefaultPromote[Random.Range(0, nonDefaultPromote.Count)];
                 }
                 _loopPromote++;
             }
