@@ -56,7 +56,7 @@ public class BlurSystem : MonoBehaviour
 
         if (_cameraUI != null)
         {
-            _cameraUI.enabled = false || m_ignoreCameraUIDisable;
+            _cameraUI.enabled = m_ignoreCameraUIDisable;
             m_ignoreCameraUIDisable = false;
         }
 

@@ -10,7 +10,7 @@ public class DoubleCurrencyDisplay : MonoBehaviour
     {
         if (!Obdevel.Game.User.m_skins.Contains(35))
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 }

@@ -17,7 +17,6 @@ public class GameController : MonoBehaviour
     private static GameController Instance;
     public AnimationCurve m_curve;
     public float m_maxSpeedTime;
-    private float speedCoef;
     public SkinDisplay m_playerSkin;
     public GameObject m_player;
     public GameObject m_armLeft;
@@ -251,8 +250,7 @@ public class GameController : MonoBehaviour
                 return 0f;
             }
 
-            Instance.speedCoef = Instance.m_curve.Evaluate(Instance._currentTime / Instance.m_maxSpeedTime);
-            return Instance.speedCoef;
+            return Instance.m_curve.Evaluate(Instance._currentTime / Instance.m_maxSpeedTime);
         }
     }
 
@@ -263,7 +261,7 @@ public class GameController : MonoBehaviour
         Started = false;
         Instance = this;
         NotificationSystem.Subscribe(this);
-        GameController._frameCount = 0;
+        _frameCount = 0;
         _currentSkin = Obdevel.Game.User.SkinSelected;
         if (_currentSkin == null)
         {
@@ -290,7 +288,7 @@ public class GameController : MonoBehaviour
 
     private void Start()
     {
-        this.AdjustWalls();
+        AdjustWalls();
 
         if (m_playerSkin != null)
         {
@@ -304,7 +302,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public static void StartGame()
     {
-        if (Instance != null && Started != true)
+        if (Instance != null && !Started)
         {
             AudioSystem.PlayMusic("MusicGame");
             Instance.m_timeline.Play();
@@ -339,8 +337,8 @@ public class GameController : MonoBehaviour
             3f,
             6f
         };
-        int nbItem = (int)this.m_nbItem;
-        int maxIndex = 1 + Mathf.Min(this.m_items.Count - 1, (int)CurrentTime / 30);
+        int nbItem = (int)m_nbItem;
+        int maxIndex = 1 + Mathf.Min(m_items.Count - 1, (int)CurrentTime / 30);
         for (int i = 0; i < nbItem; i++)
         {
             float posX = columns[UnityEngine.Random.Range(0, columns.Count)];
@@ -349,13 +347,13 @@ public class GameController : MonoBehaviour
             columns.Remove(posX);
             Vector3 position = new Vector3(posX, UnityEngine.Random.Range(18f, 21f), 0f);
             int index = UnityEngine.Random.Range(0, maxIndex);
-            GameObject prefab = this.m_items[index];
+            GameObject prefab = m_items[index];
             // After 15 s each item has a 5% chance to become a bomb instead.
             if (CurrentTime > 15f && UnityEngine.Random.Range(0, 100) < 5)
             {
-                prefab = this.m_bomb;
+                prefab = m_bomb;
             }
-            GameObject item = UnityEngine.Object.Instantiate<GameObject>(prefab, position, Quaternion.identity);
+            GameObject item = Instantiate(prefab, position, Quaternion.identity);
             RandomForce randomForce = item.GetComponent<RandomForce>();
             if (randomForce != null)
             {
@@ -372,7 +370,7 @@ public class GameController : MonoBehaviour
     {
         if (p_event.m_player)
         {
-            ++GameController.ComboPlayer;
+            ++ComboPlayer;
         }
         else
         {
@@ -390,7 +388,7 @@ public class GameController : MonoBehaviour
 
     public static void EndGame()
     {
-        if (Instance != null && Started == true && !Instance._gameOver)
+        if (Instance != null && Started && !Instance._gameOver)
         {
             Instance._gameOver = true;
             Instance.GameOver();
@@ -431,7 +429,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void GameOver()
     {
-        if (GameController._frameCount / _currentTime > 45f)
+        if (_frameCount / _currentTime > 45f)
         {
             Application.targetFrameRate = 60;
         }

@@ -201,8 +201,6 @@ public class IAPSystem : MonoBehaviour, IStoreListener{
     }
     // IStoreListener
 
-    static System.Action<bool> go;
-
 	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
 	{
         Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));

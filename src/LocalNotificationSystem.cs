@@ -75,7 +75,7 @@ public class LocalNotificationSystem : MonoBehaviour
 			if(Application.platform == RuntimePlatform.Android)
 			{
 				AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-				bool result = activity.Call<bool>("moveTaskToBack", true);
+				activity.Call<bool>("moveTaskToBack", true);
 			}
 			else
 			{

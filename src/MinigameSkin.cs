@@ -156,7 +156,7 @@ public class MinigameSkin : MonoBehaviour
                 }
                 if (m_animator != null)
                 {
-                    m_animator.SetBool("MoveLeft", _coef < 0 ? true : false);
+                    m_animator.SetBool("MoveLeft", _coef < 0);
                 }
             }
         }

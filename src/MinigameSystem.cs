@@ -85,7 +85,7 @@ public class MinigameSystem : MonoBehaviour
 
 		NotificationSystem.Subscribe (this);
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
-		MinigameSystem.Instance = this;
+		Instance = this;
 
 		AudioSystem.EnableMixer (false);
 		AudioSystem.PlayMusic ("MusicMinigame");
@@ -129,16 +129,16 @@ public class MinigameSystem : MonoBehaviour
 		{	//Randoms communs
 			randomIndex.Add(1);
 			randomIndex.Add(5);
-			skinIndex.Add(newSkinTemplate[Game.User.m_minigameCount % MinigameSystem.newSkinTemplate.Length]);
+			skinIndex.Add(newSkinTemplate[Game.User.m_minigameCount % newSkinTemplate.Length]);
 		}
 		else if ( Game.User.m_skins.Count <= 30)
 		{	//Randoms communs
 			randomIndex.Add(5);
-			skinIndex.Add(newSkinTemplate[Game.User.m_minigameCount % MinigameSystem.newSkinTemplate.Length]);
+			skinIndex.Add(newSkinTemplate[Game.User.m_minigameCount % newSkinTemplate.Length]);
 		}
 		else
 		{	//Randoms communs
-			skinIndex.Add(newSkinTemplate[Game.User.m_minigameCount % MinigameSystem.newSkinTemplate.Length]);
+			skinIndex.Add(newSkinTemplate[Game.User.m_minigameCount % newSkinTemplate.Length]);
 		}
 
 		//Setting
@@ -207,8 +207,6 @@ public class MinigameSystem : MonoBehaviour
 	/// </summary>
 	public void Reset(bool p_freeRetry = false)
 	{
-		const bool retryDouble = true;
-
 		BlurSystem.BlurStop ();
 
 		_freeRetry = p_freeRetry;
@@ -254,7 +252,7 @@ public class MinigameSystem : MonoBehaviour
 			m_hookNet.SetActive (p_freeRetry == false);
 		}
 		if (m_hookNet2 != null) {
-			m_hookNet2.SetActive (p_freeRetry == retryDouble);
+			m_hookNet2.SetActive (p_freeRetry);
 		}
 	}
 	public void Pay ()
@@ -344,7 +342,7 @@ public class MinigameSystem : MonoBehaviour
 			AudioSystem.PlaySFX ("SkinUnlock");
 			BlurSystem.BlurScreen (BlurMode.Normal);
 			NotificationSystem.Publish (new PopupDisplayEvent());
-			_popup = GameObject.Instantiate (m_popupNewSkin) as GameObject;
+			_popup = GameObject.Instantiate (m_popupNewSkin);
 			_popup.GetComponent<Canvas> ().worldCamera = Camera.main;
 			_popup.GetComponent<SkinSelection> ().SetSetting (_skinCatched);
 			_popup.GetComponent<SkinSettingDisplay> ().SetSetting(_skinCatched);

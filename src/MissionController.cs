@@ -172,7 +172,7 @@ public class MissionController : MonoBehaviour
 				BlurSystem.BlurScreen (BlurMode.Normal);
 				NotificationSystem.Publish (new PopupDisplayEvent ());
 	
-				GameObject display = GameObject.Instantiate (m_popup) as GameObject;
+				GameObject display = GameObject.Instantiate (m_popup);
 				CurrencyDisplay currency = display.GetComponent<CurrencyDisplay> ();
 				// The balance is written into the popup before Claim, so it shows the amount
 				// before the reward.

@@ -119,13 +119,10 @@ public class MissionSystem : MonoBehaviour
 	/// </summary>
 	public static void RefreshMission()
 	{
-		float current = 0;
-		
 		// Fix mission already complete
 		if (Game.User.MissionCurrent != null)
 		{
-			current = Game.User.MissionCurrent.Percent;
-			if (current >= 1)
+			if (Game.User.MissionCurrent.Percent >= 1)
 			{
 				Game.User.MissionCurrent.Success = true;
 			}

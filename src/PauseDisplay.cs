@@ -1,12 +1,13 @@
 using Obdevel;
+using UnityEngine;
 
 /// <summary>
 /// Toggles the current and next mission panels, refreshed on stack updates only.
 /// </summary>
-public class PauseDisplay : UnityEngine.MonoBehaviour
+public class PauseDisplay : MonoBehaviour
 {
-	public UnityEngine.GameObject m_missionCurrent;
-	public UnityEngine.GameObject m_missionNext;
+	public GameObject m_missionCurrent;
+	public GameObject m_missionNext;
 
 	private void Start()
 	{

@@ -17,8 +17,8 @@ namespace Obdevel
             if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
             {
                 // Calculating device physical screen size
-                float screenWidth = (float)Screen.width / (float)Screen.dpi;
-                float screenHeight = (float)Screen.height / (float)Screen.dpi;
+                float screenWidth = (float)Screen.width / Screen.dpi;
+                float screenHeight = (float)Screen.height / Screen.dpi;
 
                 // Calculate screen size
                 double screenSize = Mathf.Sqrt(Mathf.Pow(screenWidth, 2) + Mathf.Pow(screenHeight, 2));
