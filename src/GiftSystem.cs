@@ -20,7 +20,7 @@ public class GiftSystem : MonoBehaviour {
 			else if (Obdevel.Game.User.m_giftCounter == 1)
 				return 600;
             else
-                return 3 * 60 * 60;
+                return 3 * Obdevel.Utils.HOUR;
         }
     }
     public static int RemainingTime

@@ -29,7 +29,7 @@ public class MissionSystem : MonoBehaviour
 		{
 			int result = 0;
 			if (Game.User.m_missionCount > 2)
-				result = 3 * 3600;
+				result = 3 * Utils.HOUR;
 			
 			return result;
 		}
